@@ -1,0 +1,123 @@
+using UnityEngine;
+
+public class RoboPrefab : MonoBehaviour
+{
+    public GameObject goMove;
+    public bool shoot1;
+    public bool shoot2;
+    public bool move;
+    public bool isActive;
+    public Transform firePoint;
+    public GameObject bullet;
+    public int Typ;
+    public float bulletForce = 50;
+    public int hp = 100;
+    public float moveSpeed = 2f;
+    public int shotFrequenz = 250;
+
+    int range = 10;
+    bool shootNow = false;
+    Vector3 moveDir;
+    public int posX;
+    public int posY;
+    int count;
+    public bool trop; 
+    private void Start()
+    {
+    }
+
+    private void Update()
+    {
+        if (shoot1 || shoot2)
+        {
+            var posX = firePoint.position.x;
+            var posY = firePoint.position.y;
+            Vector3 GreaterCorner = new Vector3(posX + range, posY + range, 0f);
+            Vector3 SmallerCorner = new Vector3(posX - range, posY - range, 0f);
+            Collider2D[] colliders = Physics2D.OverlapAreaAll(GreaterCorner, SmallerCorner);
+            Transform enemy = null;
+            foreach (Collider2D c in colliders)
+            {
+                if (c.name.StartsWith("Ship"))
+                {
+                    var robo = goMove.GetComponent<Rigidbody2D>();
+                    enemy = c.transform;
+
+                    Vector2 aimDirection = enemy.position - goMove.transform.position;
+                    float aimAngle = Mathf.Atan2(aimDirection.y, aimDirection.x) * Mathf.Rad2Deg - 90f -
+                                     robo.rotation;
+
+                    if (aimAngle > 6f)
+                    {
+                        goMove.transform.Rotate(0f, 0f, 35 * Time.fixedDeltaTime);
+                    }
+                    else if (aimAngle < -6f)
+                    {
+                        goMove.transform.Rotate(0f, 0f, -35 * Time.fixedDeltaTime);
+                    }
+
+                    shootNow = true;
+                    move = true;
+                    break;
+                }
+            }
+
+            if (enemy != null)
+            {
+                if (Vector3.Distance(enemy.position, transform.position) < 3)
+                {
+                    move = false;
+                    goMove.GetComponent<Rigidbody2D>().velocity = Vector3.zero;
+                }
+
+                if (move)
+                {
+                    moveDir = (enemy.position - transform.position).normalized;
+                }
+            }
+
+        }
+    }
+
+    private void FixedUpdate()
+    {
+        if (move && isActive)
+        {
+            goMove.transform.Translate(Vector2.up * moveSpeed * Time.deltaTime);
+        }
+
+        if (count < shotFrequenz)
+        {
+            count++;
+            return;
+        }
+
+        count = 0;
+        if (shootNow)
+        {
+            if (shoot1 || shoot2)
+            {
+                shootNow = false;
+                isActive = true;
+                Shoot();
+            }
+        }
+    }
+
+    public void Die()
+    {
+        Destroy(gameObject);
+    }
+
+    bool Shoot()
+    {
+        GameObject Bull = Instantiate(bullet, firePoint.position, firePoint.rotation);
+        Rigidbody2D rb = Bull.GetComponent<Rigidbody2D>();
+        Bullet bulletObj = Bull.GetComponent<Bullet>();
+        bulletObj.enemyFire = true;
+        bulletObj.goSelf = gameObject;
+        var spRed = Bull.GetComponent<SpriteRenderer>();
+        rb.AddForce(firePoint.up * bulletForce, ForceMode2D.Impulse);
+        return true;
+    }
+}
