@@ -14,6 +14,7 @@ public abstract class SceneTest
         Directory.CreateDirectory(folder);
         Directory.SetCurrentDirectory(folder);
         Data.ReSetData();
+        Engine.quit = false;
         Program.Register();
         Engine.Load(scene);
     }
