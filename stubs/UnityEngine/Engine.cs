@@ -255,7 +255,7 @@ namespace UnityEngine
             {
                 Vector3 p = o.transform.position;
                 float angle = (o.transform.rotation.eulerAngles.z % 360 + 360) % 360;
-                if (Vector2.Distance(p, camera.transform.position) <= 10)
+                if (Vector3.Distance((Vector2)p, (Vector2)camera.transform.position) <= 10)
                     screen.AppendLine(FormattableString.Invariant($"{o.name} {p.x:0.00} {p.y:0.00} {angle:0}"));
             }
             return screen.ToString();
