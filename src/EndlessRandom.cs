@@ -131,9 +131,9 @@ public class EndlessRandom : MonoBehaviour
                         else if(chance == 4)
                             tilmapExtra.SetTile(pos, tB4);
                         else if(chance == 5)
-                            tilmapExtra.SetTile(pos, tB4);
-                        else if(chance == 6)
                             tilmapExtra.SetTile(pos, tB5);
+                        else if(chance == 6)
+                            tilmapExtra.SetTile(pos, tB6);
                     }
 
                 }

@@ -49,11 +49,11 @@ public class RoboPrefab : MonoBehaviour
 
                     if (aimAngle > 6f)
                     {
-                        goMove.transform.Rotate(0f, 0f, 35 * Time.fixedDeltaTime);
+                        goMove.transform.Rotate(0f, 0f, 35 * Time.deltaTime);
                     }
                     else if (aimAngle < -6f)
                     {
-                        goMove.transform.Rotate(0f, 0f, -35 * Time.fixedDeltaTime);
+                        goMove.transform.Rotate(0f, 0f, -35 * Time.deltaTime);
                     }
 
                     shootNow = true;

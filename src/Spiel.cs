@@ -47,13 +47,11 @@ public class Spiel : MonoBehaviour
 
         if (movment.x > 0)
         {
-            // Turning runs in Update but is scaled by the fixed timestep, not the frame time, so
-            // the turn speed per frame does not follow the frame rate.
-            goShip.transform.transform.Rotate(0, 0, -25 * Time.fixedDeltaTime);
+            goShip.transform.transform.Rotate(0, 0, -25 * Time.deltaTime);
         }
         else if (movment.x < 0)
         {
-            goShip.transform.transform.Rotate(0, 0, 25 * Time.fixedDeltaTime);
+            goShip.transform.transform.Rotate(0, 0, 25 * Time.deltaTime);
         }
 
         if (Input.GetButtonDown("Fire1"))
