@@ -46,12 +46,12 @@ public class Ende : MonoBehaviour
         if (File.Exists("Save\\SAVE.TXT"))
         {
             var speicherIn = File.ReadAllText("Save\\SAVE.TXT");
-            var spilt = speicherIn.Split('\n');
-            for (int i = 0; i < spilt.Length && i < 10; i++)
+            var split = speicherIn.Split('\n');
+            for (int i = 0; i < split.Length && i < 10; i++)
             {
                 try
                 {
-                    resListe.Add(Convert.ToInt32(spilt[i]));
+                    resListe.Add(Convert.ToInt32(split[i]));
                 }
                 catch {}
             }

@@ -312,11 +312,11 @@ public class EndlessRandom : MonoBehaviour
             {
                 for (int x = 0; x < 5; x++)
                 {
-                    Vector3Int posDelet = new Vector3Int(21 - x + (autoPosY * 5), y + (autoPosX * 5), 0);
+                    Vector3Int posDelete = new Vector3Int(21 - x + (autoPosY * 5), y + (autoPosX * 5), 0);
 
-                    tilmapBoden.SetTile(posDelet, null);
-                    tilmapKolidier.SetTile(posDelet, null);
-                    tilmapExtra.SetTile(posDelet, null);
+                    tilmapBoden.SetTile(posDelete, null);
+                    tilmapKolidier.SetTile(posDelete, null);
+                    tilmapExtra.SetTile(posDelete, null);
                 }
             }
 
@@ -334,11 +334,11 @@ public class EndlessRandom : MonoBehaviour
             {
                 for (int x = 0; x < 5; x++)
                 {
-                    Vector3Int posDelet = new Vector3Int(-14 - x + (autoPosY * 5), y + (autoPosX * 5), 0);
+                    Vector3Int posDelete = new Vector3Int(-14 - x + (autoPosY * 5), y + (autoPosX * 5), 0);
 
-                    tilmapBoden.SetTile(posDelet, null);
-                    tilmapKolidier.SetTile(posDelet, null);
-                    tilmapExtra.SetTile(posDelet, null);
+                    tilmapBoden.SetTile(posDelete, null);
+                    tilmapKolidier.SetTile(posDelete, null);
+                    tilmapExtra.SetTile(posDelete, null);
                 }
             }
 
@@ -356,11 +356,11 @@ public class EndlessRandom : MonoBehaviour
             {
                 for (int y = 0; y < 5; y++)
                 {
-                    Vector3Int posDelet = new Vector3Int(x + (autoPosY * 5), y + (autoPosX * 5) + 16, 0);
+                    Vector3Int posDelete = new Vector3Int(x + (autoPosY * 5), y + (autoPosX * 5) + 16, 0);
 
-                    tilmapBoden.SetTile(posDelet, null);
-                    tilmapKolidier.SetTile(posDelet, null);
-                    tilmapExtra.SetTile(posDelet, null);
+                    tilmapBoden.SetTile(posDelete, null);
+                    tilmapKolidier.SetTile(posDelete, null);
+                    tilmapExtra.SetTile(posDelete, null);
                 }
             }
 
@@ -378,11 +378,11 @@ public class EndlessRandom : MonoBehaviour
             {
                 for (int y = 0; y < 5; y++)
                 {
-                    Vector3Int posDelet = new Vector3Int(x + (autoPosY * 5), y + (autoPosX * 5) - 19, 0);
+                    Vector3Int posDelete = new Vector3Int(x + (autoPosY * 5), y + (autoPosX * 5) - 19, 0);
 
-                    tilmapBoden.SetTile(posDelet, null);
-                    tilmapKolidier.SetTile(posDelet, null);
-                    tilmapExtra.SetTile(posDelet, null);
+                    tilmapBoden.SetTile(posDelete, null);
+                    tilmapKolidier.SetTile(posDelete, null);
+                    tilmapExtra.SetTile(posDelete, null);
                 }
             }
 

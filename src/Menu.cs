@@ -57,11 +57,11 @@ public class Menu : MonoBehaviour
         {
             if (!File.Exists("Save\\SAVE.TXT")) return;
             var speicherIn = File.ReadAllText("Save\\SAVE.TXT");
-            string[] spilt = speicherIn.Split('\n');
+            string[] split = speicherIn.Split('\n');
             string zwischen = "";
-            for (int i = 0; i < spilt.Length - 1 && i < 10; i++)
+            for (int i = 0; i < split.Length - 1 && i < 10; i++)
             {
-                zwischen += (i + 1) + ". " + (i == 9 ? spilt[i].PadLeft(18) : spilt[i].PadLeft(20)) + "\n";
+                zwischen += (i + 1) + ". " + (i == 9 ? split[i].PadLeft(18) : split[i].PadLeft(20)) + "\n";
             }
 
             txtBest.text = zwischen;

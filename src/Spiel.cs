@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 
 public class Spiel : MonoBehaviour
 {
-    private Vector2 movment;
+    private Vector2 movement;
     public Camera cam;
     public GameObject goShip;
     public Transform firePointL1;
@@ -42,14 +42,14 @@ public class Spiel : MonoBehaviour
 
     void Update()
     {
-        movment.x = Input.GetAxisRaw("Horizontal");
-        movment.y = Input.GetAxisRaw("Vertical");
+        movement.x = Input.GetAxisRaw("Horizontal");
+        movement.y = Input.GetAxisRaw("Vertical");
 
-        if (movment.x > 0)
+        if (movement.x > 0)
         {
             goShip.transform.transform.Rotate(0, 0, -25 * Time.deltaTime);
         }
-        else if (movment.x < 0)
+        else if (movement.x < 0)
         {
             goShip.transform.transform.Rotate(0, 0, 25 * Time.deltaTime);
         }
@@ -78,7 +78,7 @@ public class Spiel : MonoBehaviour
 
     private void FixedUpdate()
     {
-        if (movment.y > 0)
+        if (movement.y > 0)
         {
             // Forward movement runs in FixedUpdate and uses Time.deltaTime, which in FixedUpdate
             // holds the fixed step.
