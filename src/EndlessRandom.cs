@@ -11,8 +11,8 @@ public class EndlessRandom : MonoBehaviour
     public GameObject StartPos;
     public int roomCount = 10;
 
-    private int autoPosX;
     private int autoPosY;
+    private int autoPosX;
 
     public Vector2Int offset;
     public int[,] matrix;
@@ -300,63 +300,19 @@ public class EndlessRandom : MonoBehaviour
         float offsetX = Mathf.Round(goShip.transform.position.x);
         float offsetY = Mathf.Round(goShip.transform.position.y);
         
-        if (offsetX < autoPosY * 5)
+        if (offsetX < autoPosX * 5)
         {
             for (int i = 0; i < 8; i++)
             {
                 var type = zufall.Next(1, InselChance);
-                Raum(-5 + autoPosY,i - 4 + autoPosX, type);
+                Raum(-5 + autoPosX,i - 4 + autoPosY, type);
             }
 
             for (int y = -19; y < 21; y++)
             {
                 for (int x = 0; x < 5; x++)
                 {
-                    Vector3Int posDelete = new Vector3Int(21 - x + (autoPosY * 5), y + (autoPosX * 5), 0);
-
-                    tilmapBoden.SetTile(posDelete, null);
-                    tilmapKolidier.SetTile(posDelete, null);
-                    tilmapExtra.SetTile(posDelete, null);
-                }
-            }
-
-            autoPosY--;
-        }
-        else if (offsetX > 7 + autoPosY * 5)
-        {
-            for (int i = 0; i < 8; i++)
-            {
-                var type = zufall.Next(1, InselChance);
-                Raum(4 + autoPosY, i - 4 + autoPosX, type);
-            }
-
-            for (int y = -19; y < 21; y++)
-            {
-                for (int x = 0; x < 5; x++)
-                {
-                    Vector3Int posDelete = new Vector3Int(-14 - x + (autoPosY * 5), y + (autoPosX * 5), 0);
-
-                    tilmapBoden.SetTile(posDelete, null);
-                    tilmapKolidier.SetTile(posDelete, null);
-                    tilmapExtra.SetTile(posDelete, null);
-                }
-            }
-
-            autoPosY++;
-        }
-        else if (offsetY < -1 + autoPosX * 5)
-        {
-            for (int i = 0; i < 8; i++)
-            {
-                var type = zufall.Next(1, InselChance);
-                Raum(-4 + autoPosY + i, -5 + autoPosX, type);
-            }
-
-            for (int x = -18; x < 22; x++)
-            {
-                for (int y = 0; y < 5; y++)
-                {
-                    Vector3Int posDelete = new Vector3Int(x + (autoPosY * 5), y + (autoPosX * 5) + 16, 0);
+                    Vector3Int posDelete = new Vector3Int(21 - x + (autoPosX * 5), y + (autoPosY * 5), 0);
 
                     tilmapBoden.SetTile(posDelete, null);
                     tilmapKolidier.SetTile(posDelete, null);
@@ -366,19 +322,19 @@ public class EndlessRandom : MonoBehaviour
 
             autoPosX--;
         }
-        else if (offsetY > 5 + autoPosX * 5)
+        else if (offsetX > 7 + autoPosX * 5)
         {
             for (int i = 0; i < 8; i++)
             {
                 var type = zufall.Next(1, InselChance);
-                Raum(-4 + autoPosY + i, 4 + autoPosX, type);
+                Raum(4 + autoPosX, i - 4 + autoPosY, type);
             }
 
-            for (int x = -18; x < 22; x++)
+            for (int y = -19; y < 21; y++)
             {
-                for (int y = 0; y < 5; y++)
+                for (int x = 0; x < 5; x++)
                 {
-                    Vector3Int posDelete = new Vector3Int(x + (autoPosY * 5), y + (autoPosX * 5) - 19, 0);
+                    Vector3Int posDelete = new Vector3Int(-14 - x + (autoPosX * 5), y + (autoPosY * 5), 0);
 
                     tilmapBoden.SetTile(posDelete, null);
                     tilmapKolidier.SetTile(posDelete, null);
@@ -387,6 +343,50 @@ public class EndlessRandom : MonoBehaviour
             }
 
             autoPosX++;
+        }
+        else if (offsetY < -1 + autoPosY * 5)
+        {
+            for (int i = 0; i < 8; i++)
+            {
+                var type = zufall.Next(1, InselChance);
+                Raum(-4 + autoPosX + i, -5 + autoPosY, type);
+            }
+
+            for (int x = -18; x < 22; x++)
+            {
+                for (int y = 0; y < 5; y++)
+                {
+                    Vector3Int posDelete = new Vector3Int(x + (autoPosX * 5), y + (autoPosY * 5) + 16, 0);
+
+                    tilmapBoden.SetTile(posDelete, null);
+                    tilmapKolidier.SetTile(posDelete, null);
+                    tilmapExtra.SetTile(posDelete, null);
+                }
+            }
+
+            autoPosY--;
+        }
+        else if (offsetY > 5 + autoPosY * 5)
+        {
+            for (int i = 0; i < 8; i++)
+            {
+                var type = zufall.Next(1, InselChance);
+                Raum(-4 + autoPosX + i, 4 + autoPosY, type);
+            }
+
+            for (int x = -18; x < 22; x++)
+            {
+                for (int y = 0; y < 5; y++)
+                {
+                    Vector3Int posDelete = new Vector3Int(x + (autoPosX * 5), y + (autoPosY * 5) - 19, 0);
+
+                    tilmapBoden.SetTile(posDelete, null);
+                    tilmapKolidier.SetTile(posDelete, null);
+                    tilmapExtra.SetTile(posDelete, null);
+                }
+            }
+
+            autoPosY++;
         }
 
     }
