@@ -30,22 +30,22 @@ public class RoboPrefab : MonoBehaviour
     {
         if (shoot1 || shoot2)
         {
-            var posX = firePoint.position.x;
-            var posY = firePoint.position.y;
-            Vector3 GreaterCorner = new Vector3(posX + range, posY + range, 0f);
-            Vector3 SmallerCorner = new Vector3(posX - range, posY - range, 0f);
+            var fireX = firePoint.position.x;
+            var fireY = firePoint.position.y;
+            Vector3 GreaterCorner = new Vector3(fireX + range, fireY + range, 0f);
+            Vector3 SmallerCorner = new Vector3(fireX - range, fireY - range, 0f);
             Collider2D[] colliders = Physics2D.OverlapAreaAll(GreaterCorner, SmallerCorner);
             Transform enemy = null;
             foreach (Collider2D c in colliders)
             {
                 if (c.name.StartsWith("Ship"))
                 {
-                    var robo = goMove.GetComponent<Rigidbody2D>();
+                    var rb = goMove.GetComponent<Rigidbody2D>();
                     enemy = c.transform;
 
                     Vector2 aimDirection = enemy.position - goMove.transform.position;
                     float aimAngle = Mathf.Atan2(aimDirection.y, aimDirection.x) * Mathf.Rad2Deg - 90f -
-                                     robo.rotation;
+                                     rb.rotation;
 
                     if (aimAngle > 6f)
                     {
@@ -111,12 +111,11 @@ public class RoboPrefab : MonoBehaviour
 
     bool Shoot()
     {
-        GameObject Bull = Instantiate(bullet, firePoint.position, firePoint.rotation);
-        Rigidbody2D rb = Bull.GetComponent<Rigidbody2D>();
-        Bullet bulletObj = Bull.GetComponent<Bullet>();
+        GameObject bull = Instantiate(bullet, firePoint.position, firePoint.rotation);
+        Rigidbody2D rb = bull.GetComponent<Rigidbody2D>();
+        Bullet bulletObj = bull.GetComponent<Bullet>();
         bulletObj.enemyFire = true;
         bulletObj.goSelf = gameObject;
-        var spRed = Bull.GetComponent<SpriteRenderer>();
         rb.AddForce(firePoint.up * bulletForce, ForceMode2D.Impulse);
         return true;
     }
