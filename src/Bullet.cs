@@ -14,7 +14,7 @@ public class Bullet : MonoBehaviour
 
     private void OnCollisionEnter2D(Collision2D collision)
     {
-        if (goSelf.gameObject != collision.gameObject)
+        if (goSelf != collision.gameObject)
         {
             Destroy(gameObject);
             if (collision.collider.name.StartsWith("Ship"))

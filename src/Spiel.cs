@@ -47,11 +47,11 @@ public class Spiel : MonoBehaviour
 
         if (movement.x > 0)
         {
-            goShip.transform.transform.Rotate(0, 0, -25 * Time.deltaTime);
+            goShip.transform.Rotate(0, 0, -25 * Time.deltaTime);
         }
         else if (movement.x < 0)
         {
-            goShip.transform.transform.Rotate(0, 0, 25 * Time.deltaTime);
+            goShip.transform.Rotate(0, 0, 25 * Time.deltaTime);
         }
 
         if (Input.GetButtonDown("Fire1"))
