@@ -61,9 +61,9 @@ public class Bullet : MonoBehaviour
 
     private void CreateObject(Vector3 pos, GameObject gCreate)
     {
-        GameObject boom = Instantiate(gCreate);
-        boom.transform.localPosition = pos;
-        Data.GoList.Add(boom);
+        GameObject goNeu = Instantiate(gCreate);
+        goNeu.transform.localPosition = pos;
+        Data.GoList.Add(goNeu);
     }
 
     private void FixedUpdate()

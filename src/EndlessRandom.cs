@@ -234,13 +234,13 @@ public class EndlessRandom : MonoBehaviour
     
     private void CreateEnemy(Vector3Int pos, GameObject goEnemy)
     {
-        GameObject boom = Instantiate(goEnemy);
-        boom.transform.parent = tilmapBoden.transform;
-        boom.transform.localPosition = pos;
-        RoboPrefab robo = boom.GetComponent<RoboPrefab>();
+        GameObject goNeu = Instantiate(goEnemy);
+        goNeu.transform.parent = tilmapBoden.transform;
+        goNeu.transform.localPosition = pos;
+        RoboPrefab robo = goNeu.GetComponent<RoboPrefab>();
         robo.posX = pos.x;
         robo.posY = pos.y;
-        Data.GoList.Add(boom);
+        Data.GoList.Add(goNeu);
     }
     
     private TileBase[,] GetRaum(int id)
